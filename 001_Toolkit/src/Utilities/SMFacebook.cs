@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace _Toolkit.Utilities
+{
+    internal class SMFacebook
+    {
+        public SMFacebook()
+        {            
+        }
+    }
+}
