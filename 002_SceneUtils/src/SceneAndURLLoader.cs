@@ -4,15 +4,15 @@ using Random = UnityEngine.Random;
 
 public class SceneAndURLLoader : MonoBehaviour
 {
-	PauseMenu m_PauseMenu;
+	BirdPauseMenu m_PauseMenu;
 	void Awake ()
 	{
 		// Searches this object and its children, so the PauseMenu can sit on either.
-		m_PauseMenu = GetComponentInChildren<PauseMenu>();
+		m_PauseMenu = GetComponentInChildren<BirdPauseMenu>();
 	}
 	public void SceneLoad(string sceneName)
 	{
-		m_PauseMenu.MenuOff();
+		m_PauseMenu.ResumeGame();
 		SceneManager.LoadScene(sceneName);
 	}
 

@@ -41,6 +41,7 @@ class TKMeshAnimator : MonoBehaviour {
 
     public void Stop()
     {
+        _bAnimating = false;
     }
 
     private void Update()
@@ -49,7 +50,7 @@ class TKMeshAnimator : MonoBehaviour {
         {
             if (Time.time > _nextFrameTimer)
             {
-                _fpsTimer += _fpsTimer - (Time.time - _nextFrameTimer);
+                _nextFrameTimer += _fpsTimer;
                 
                 _currentFrame++;
                 // Wraps back to frame 0 after the last mesh. An empty array makes this integer

@@ -116,20 +116,18 @@ namespace _Toolkit.Audio
 				int selector = Random.Range(0, _totalWeighting) +1;
 				int cumulativeWeighting = _variations[0].WeightInstances;
 
-				// toPlay starts non-null, so the TopToBottom loop never runs and the first
-				// variation always plays in that mode.
-				TKAudioGroupVariation toPlay = _variations[0];
+				TKAudioGroupVariation toPlay = null;
 				if(_variationSequence == TKAudioVariationSequence.TopToBottom)
 				{
 					for(int i = 0; i < _variations.Count && toPlay == null;i++)
 					{
-						if(selector < cumulativeWeighting)
+						if(selector <= cumulativeWeighting)
 						{
 							toPlay = _variations[i];
 						}
 						else
 						{
-							cumulativeWeighting += _variations[i].WeightInstances;
+							cumulativeWeighting += _variations[i + 1].WeightInstances;
 						}
 					}
 				} else

@@ -202,11 +202,11 @@ namespace _Toolkit.Audio
 			// With no position and no tracker, the sound plays at the manager's position.
 			activeSource.transform.position = soundPosition ?? TKAudioManager.Instance.transform.position; // set the position of the audiosource
 			
+			activeSource.Play(); // play our sound!
+			
 			// The flag stops a second coroutine from starting while one is already updating
 			// trackers.
 			if(_transformTrackers.Count > 0 && !_bTrackingActive){StartCoroutine(UpdateTrackers());} // if we have been instructed to track to a transform
-			
-			activeSource.Play(); // play our sound!
 		}
 
 		// Updates any sound sources that are tracking to transforms

@@ -318,11 +318,13 @@ namespace _Toolkit.Audio
 		#endregion
 
 		/// <summary>
-		/// Returns a result with both flags false; nothing is played.
+		/// Plays at the transform's position; the result says whether the sound's group exists.
 		/// </summary>
 		public static TKPlaySoundResult PlaySound3DAtTransform(string soundName, Transform transform)
 		{
 			var t = new TKPlaySoundResult();
+			t.SoundPlayed = _groupNames.Contains(soundName.Trim());
+			PlaySound(soundName, transform.position, null);
 			return t;
 		}
 

@@ -54,11 +54,11 @@ namespace _Toolkit.Audio
 		}
 		
 		/// <summary>
-		/// Only sets the next song without starting it; throws on an empty list.
+		/// Plays a song of the list chosen at random; throws on an empty list.
 		/// </summary>
 		public void PlayRandom()
 		{
-			_nextSong = _playlistItems[Random.Range(0, _playlistItems.Count)];
+			PlaySong(_playlistItems[Random.Range(0, _playlistItems.Count)]);
 		}
 
 		/*

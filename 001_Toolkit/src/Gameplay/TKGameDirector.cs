@@ -59,7 +59,7 @@ namespace _Toolkit.Gameplay
 
         protected virtual void Awake()
         {
-
+            _instance = this;
         }
 
         #endregion 

@@ -90,6 +90,7 @@ namespace _Toolkit.Utilities
                 {
                     var objectReturned = Object.Instantiate(_poolPrefab);
                     _objectPool.Add(objectReturned);
+                    _currentPoolSize++;
 
                     var gameObjectReturned = objectReturned as MonoBehaviour;
                     if (gameObjectReturned != null)
