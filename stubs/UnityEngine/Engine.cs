@@ -22,19 +22,20 @@ namespace UnityEngine
         private static readonly List<(Object Target, float Time)> Destroys = new List<(Object, float)>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> Methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly Dictionary<Type, FieldInfo[]> Fields = new Dictionary<Type, FieldInfo[]>();
-        private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
         private static int _deferDepth;
 
         internal static void Reset()
         {
             foreach (var gameObject in Objects.ToList())
+            {
                 gameObject.Destroyed = true;
+                gameObject.Components.ForEach(c => c.Destroyed = true);
+            }
             Objects.Clear();
             Scenes.Clear();
             Pending.Clear();
             Routines.Clear();
             Destroys.Clear();
-            _touching.Clear();
             _deferDepth = 0;
             ActiveScene = PendingScene = -1;
         }
@@ -164,9 +165,10 @@ namespace UnityEngine
         {
             var index = PendingScene;
             PendingScene = -1;
-            foreach (var gameObject in Objects.ToList().Where(o => o.transform.parent == null && !o.KeepOnLoad))
+            foreach (var gameObject in Objects.AsEnumerable().Reverse().Where(o => o.transform.parent == null && !o.KeepOnLoad).ToList())
                 DestroyNow(gameObject);
             ActiveScene = index;
+            EngineHost.Write("Scene loaded: " + Scenes[index].Name);
             Build(Scenes[index].Build);
             foreach (var component in Live().OfType<MonoBehaviour>().ToList())
                 Call(component, "OnLevelWasLoaded", index);

@@ -1,0 +1,75 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host: registers the scenes, loads the first one and runs frames at a fixed step, taking one
+/// command a line from standard input. The log and every text the UI shows go to standard output.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        EngineHost.Output = Console.Out;
+        EngineHost.FrameTime = 0.02f;
+        GameScenes.Register();
+        SceneManager.LoadScene(0);
+        EngineHost.Step();
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 0 && !Run(words))
+                Console.WriteLine("Unknown command: " + line);
+        }
+    }
+
+    private static bool Run(string[] words)
+    {
+        var argument = words.Length > 1 ? words[1] : "";
+        var target = GameObject.Find(argument);
+        if ((words[0] == "click" || words[0] == "drag" || words[0] == "select") && !target)
+        {
+            Console.WriteLine("No active object named " + argument);
+            return true;
+        }
+        var number = words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0f;
+        switch (words[0])
+        {
+            case "press":
+                EngineHost.Press(argument);
+                if (argument == "UISubmit")
+                    EngineHost.Submit();
+                EngineHost.Step();
+                return true;
+            case "negative":
+                EngineHost.PressNegative(argument);
+                EngineHost.Step();
+                return true;
+            case "hold":
+                EngineHost.Hold(argument, number);
+                return true;
+            case "click":
+                EngineHost.Click(target);
+                return true;
+            case "drag":
+                target.GetComponent<Slider>().value = number;
+                return true;
+            case "select":
+                EventSystem.current.SetSelectedGameObject(target);
+                return true;
+            case "run":
+                EngineHost.Step(int.Parse(argument, CultureInfo.InvariantCulture));
+                return true;
+            case "quit":
+                Application.Quit();
+                return true;
+            default:
+                return false;
+        }
+    }
+}
