@@ -1,9 +1,11 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The host: registers the scenes, loads the first one and runs frames at a fixed step, taking one
@@ -64,6 +66,14 @@ public static class Program
                 return true;
             case "run":
                 EngineHost.Step(int.Parse(argument, CultureInfo.InvariantCulture));
+                return true;
+            case "look":
+                foreach (var thing in new Component[] { PlayerController.Instance, Object.FindObjectOfType<Feed>(), Object.FindObjectOfType<OceanWave>() }
+                             .Concat(Object.FindObjectsOfType<InteractableObject>()).Concat(Object.FindObjectsOfType<Obstacle>()))
+                {
+                    if (thing)
+                        Console.WriteLine($"{thing.name} at {thing.transform.position}");
+                }
                 return true;
             case "quit":
                 Application.Quit();
