@@ -1,22 +1,11 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class LevelTests : SceneTest
 {
-    private static void StartLevel(int level = 1, float length = 60f)
-    {
-        Boot();
-        LevelDirector.CurrentLevel = level;
-        SceneManager.LoadScene("Beach");
-        EngineHost.Step();
-        EngineHost.Set(LevelDirector.Instance, "_levelLength", length);
-        EngineHost.Step();
-    }
-
     private static PlayerController Player => PlayerController.Instance;
     private static CollectFood Cheeks => Object.FindObjectOfType<CollectFood>();
 

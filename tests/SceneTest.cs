@@ -24,6 +24,16 @@ public abstract class SceneTest : EngineTest
         EngineHost.Step(2);
     }
 
+    protected static void StartLevel(int level = 1, float length = 60f)
+    {
+        Boot();
+        LevelDirector.CurrentLevel = level;
+        SceneManager.LoadScene("Beach");
+        EngineHost.Step();
+        EngineHost.Set(LevelDirector.Instance, "_levelLength", length);
+        EngineHost.Step();
+    }
+
     protected static void Submit()
     {
         EngineHost.Press("UISubmit");
