@@ -12,15 +12,21 @@ public class LevelTests : SceneTest
     private static InteractableObject Shell(EScoreGroup group) =>
         Object.FindObjectsOfType<InteractableObject>().First(s => s.ScoreValueGroup == group && !s.BeingCollected);
 
-    private static InteractableObject CollectLowShell()
+    private static InteractableObject PeckLowShell(int framesBetweenPecks)
     {
         var shell = Shell(EScoreGroup.Low);
         Player.transform.position = shell.transform.position + new Vector3(0f, 0f, -1f);
         for (var peck = 0; peck < 3; peck++)
         {
             Press("Peck");
-            EngineHost.Step(10);
+            EngineHost.Step(framesBetweenPecks);
         }
+        return shell;
+    }
+
+    private static InteractableObject CollectLowShell()
+    {
+        var shell = PeckLowShell(10);
         Assert.True(shell.BeingCollected);
         EngineHost.Step(200);
         return shell;
@@ -46,14 +52,8 @@ public class LevelTests : SceneTest
     public void PecksTooFarApartStartOver()
     {
         StartLevel();
-        var shell = Shell(EScoreGroup.Low);
-        Player.transform.position = shell.transform.position + new Vector3(0f, 0f, -1f);
 
-        for (var peck = 0; peck < 3; peck++)
-        {
-            Press("Peck");
-            EngineHost.Step(30);
-        }
+        var shell = PeckLowShell(30);
 
         Assert.False(shell.BeingCollected);
     }

@@ -141,7 +141,6 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -189,7 +188,5 @@ namespace UnityEngine
         public int width;
         public int height;
         public int refreshRate;
-
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 }

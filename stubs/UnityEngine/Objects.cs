@@ -46,8 +46,6 @@ namespace UnityEngine
             var gameObject = target as GameObject ?? ((Component)target).gameObject;
             gameObject.transform.root.gameObject.KeepOnLoad = true;
         }
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
@@ -147,7 +145,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
