@@ -218,7 +218,8 @@ internal static class BeachScene
         EngineHost.Set(menu, "_musicSlider", Slider("PauseMusic", panel, menu.UpdateMusicLevel));
         EngineHost.Set(menu, "_quitMenuButton", Button("QuitToMenu", panel, menu.QuitToMenu));
         EngineHost.Set(menu, "_quitGameButton", Button("QuitToDesktop", panel, menu.QuitToDesktop));
-        EngineHost.Set(menu, "_canvasGroup", panel.gameObject.AddComponent<CanvasGroup>());
+        var canvasGroup = panel.gameObject.AddComponent<CanvasGroup>();
+        EngineHost.Set(menu, "_canvasGroup", canvasGroup);
 
         var prompt = Child("ConfirmPrompt", prefab.transform);
         Label("ConfirmQuestion", prompt, "Are you sure?");
@@ -232,7 +233,9 @@ internal static class BeachScene
             }
         };
         EngineHost.Set(menu, "_openTween", openTween);
-        EngineHost.Set(menu, "_confirmCancelButton", Button("ConfirmCancel", prompt, menu.SetLastSelected));
+        var cancel = Button("ConfirmCancel", prompt, openTween.ForceToStart, menu.SetLastSelected);
+        EngineHost.AddPersistentCall(cancel.onClick, canvasGroup, "set_interactable", true);
+        EngineHost.Set(menu, "_confirmCancelButton", cancel);
         EngineHost.Set(menu, "_confirmConfirmButton", Button("ConfirmConfirm", prompt));
         return menu;
     }

@@ -222,6 +222,11 @@ public class LevelTests : SceneTest
         Click("Resume");
         EngineHost.Step();
         Assert.NotNull(Object.FindObjectOfType<BirdPauseMenu>());
+        Click("ConfirmCancel");
+        Assert.Equal(0f, GameObject.Find("ConfirmPrompt").transform.localScale.x);
+        Assert.True(GameObject.Find("PausePanel").GetComponent<UnityEngine.UI.CanvasGroup>().interactable);
+        Click("QuitToMenu");
+        EngineHost.Step(30);
 
         Click("ConfirmConfirm");
         EngineHost.Step();

@@ -412,6 +412,8 @@ namespace UnityEngine
                             ? Delegate.CreateDelegate(listener.GetType(), ownerCopy, listener.Method)
                             : listener);
                     }
+                    foreach (var (target, method, argument) in unityEvent.PersistentCalls)
+                        eventCopy.PersistentCalls.Add(((Object)CopyValue(target, map), method, argument));
                     return eventCopy;
             }
             var type = value.GetType();

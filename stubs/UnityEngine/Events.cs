@@ -1,6 +1,7 @@
 // Stand-in for the game engine's UnityEvent: a list of listeners, invoked in order.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -11,6 +12,16 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> Listeners = new List<Delegate>();
+        internal readonly List<(Object Target, MethodInfo Method, object Argument)> PersistentCalls = new List<(Object, MethodInfo, object)>();
+
+        internal void InvokePersistentCalls()
+        {
+            foreach (var (target, method, argument) in PersistentCalls.ToArray())
+            {
+                if (target)
+                    method.Invoke(target, new[] { argument });
+            }
+        }
     }
 
     [Serializable]
@@ -24,6 +35,7 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction listener in Listeners.ToArray())
                 listener();
+            InvokePersistentCalls();
         }
     }
 
