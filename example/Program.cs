@@ -19,7 +19,7 @@ public static class Program
         EngineHost.FrameTime = 0.02f;
         GameScenes.Register();
         SceneManager.LoadScene(0);
-        EngineHost.Step();
+        EngineHost.Step(2);
 
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)

@@ -1,4 +1,5 @@
-// Stand-in for the TextMesh Pro text component: a text and a colour, written out through the host.
+// Stand-in for the TextMesh Pro text component: a text and a colour; the text is written out through
+// the host when it is shown or changed while shown.
 using UnityEngine;
 
 namespace TMPro
@@ -9,6 +10,9 @@ namespace TMPro
         [SerializeField] private Color _color = Color.white;
 
         public Color color { get => _color; set => _color = value; }
+
+        private void OnEnable() => EngineHost.Show(this, _text);
+        private void OnDisable() => EngineHost.Hide(this);
 
         public string text
         {

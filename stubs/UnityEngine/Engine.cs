@@ -147,9 +147,9 @@ namespace UnityEngine
                 DestroyNow(due.Target);
             }
 
+            Input.EndFrame();
             if (PendingScene >= 0)
                 LoadScene();
-            Input.EndFrame();
         }
 
         private static void Broadcast(string message)

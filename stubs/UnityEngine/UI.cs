@@ -1,5 +1,6 @@
 // Stand-in for the game engine's UI components: selectables, buttons, sliders, toggles, texts, images
-// and canvas groups. Nothing is drawn; every text that is set is written out through the host.
+// and canvas groups. Nothing is drawn; a text is written out through the host when it is shown or
+// changed while shown.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -105,6 +106,9 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         [SerializeField] private string _text;
+
+        private void OnEnable() => EngineHost.Show(this, _text);
+        private void OnDisable() => EngineHost.Hide(this);
 
         public string text
         {
