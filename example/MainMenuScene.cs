@@ -65,8 +65,8 @@ internal static class MainMenuScene
 
         BuildSettings(settingsPanel, sfxSlider, controller, settings);
 
-        leaderboardPanel.gameObject.AddComponent<LeaderboardUI>();
-        EngineHost.Set(leaderboardPanel.GetComponent<LeaderboardUI>(), "_leaderboardText", Label("LeaderboardText", leaderboardPanel));
+        var leaderboardUI = leaderboardPanel.gameObject.AddComponent<LeaderboardUI>();
+        EngineHost.Set(leaderboardUI, "_leaderboardText", Label("LeaderboardText", leaderboardPanel));
         Button("Back", leaderboardPanel, () =>
         {
             leaderboardPanel.gameObject.SetActive(false);

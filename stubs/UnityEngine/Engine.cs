@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<T> Find<T>() =>
-            Objects.ToList().Where(o => o.IsLive && o.activeInHierarchy).SelectMany(o => o.Components.Where(c => !c.Destroyed).OfType<T>());
+            Objects.ToList().Where(o => o.IsLive && o.activeInHierarchy).SelectMany(o => o.GetComponents<T>());
 
         private static IEnumerable<Component> Live() =>
             Objects.ToList().Where(o => o.IsLive).SelectMany(o => o.Components.ToList()).Where(c => c.EnabledState && !c.Destroyed);
@@ -373,8 +373,6 @@ namespace UnityEngine
             }
             foreach (var child in source.transform.Children)
                 CopyHierarchy(child.gameObject, map).transform.SetParent(copy.transform, false);
-            foreach (var component in copy.Components)
-                Refresh(component);
             return copy;
         }
 

@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.Destroyed);
 
-        public T GetComponent<T>() => Components.Where(c => !c.Destroyed).OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
 
         public T[] GetComponents<T>() => Components.Where(c => !c.Destroyed).OfType<T>().ToArray();
 
@@ -121,7 +121,7 @@ namespace UnityEngine
             var found = new List<T>();
             if (!activeInHierarchy)
                 return found.ToArray();
-            found.AddRange(Components.Where(c => !c.Destroyed).OfType<T>());
+            found.AddRange(GetComponents<T>());
             foreach (var child in transform.Children)
                 found.AddRange(child.gameObject.GetComponentsInChildren<T>());
             return found.ToArray();
