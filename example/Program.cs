@@ -33,8 +33,9 @@ public static class Program
     private static bool Run(string[] words)
     {
         var argument = words.Length > 1 ? words[1] : "";
-        var target = GameObject.Find(argument);
-        if ((words[0] == "click" || words[0] == "drag" || words[0] == "select") && !target)
+        var needsTarget = words[0] == "click" || words[0] == "drag" || words[0] == "select";
+        var target = needsTarget ? GameObject.Find(argument) : null;
+        if (needsTarget && !target)
         {
             Console.WriteLine("No active object named " + argument);
             return true;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -47,7 +48,7 @@ public abstract class EngineTest : IDisposable
         switch (value)
         {
             case Dictionary<string, object> node:
-                writer.Write((byte)2);
+                writer.Write((byte)JSONBinaryTag.Class);
                 writer.Write(node.Count);
                 foreach (var pair in node)
                 {
@@ -56,19 +57,19 @@ public abstract class EngineTest : IDisposable
                 }
                 break;
             case int number:
-                writer.Write((byte)4);
+                writer.Write((byte)JSONBinaryTag.IntValue);
                 writer.Write(number);
                 break;
             case float number:
-                writer.Write((byte)7);
+                writer.Write((byte)JSONBinaryTag.FloatValue);
                 writer.Write(number);
                 break;
             case bool flag:
-                writer.Write((byte)6);
+                writer.Write((byte)JSONBinaryTag.BoolValue);
                 writer.Write(flag);
                 break;
             default:
-                writer.Write((byte)3);
+                writer.Write((byte)JSONBinaryTag.Value);
                 writer.Write(Convert.ToString(value, CultureInfo.InvariantCulture));
                 break;
         }
