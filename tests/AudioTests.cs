@@ -7,10 +7,10 @@ using Xunit;
 
 public class AudioTests : EngineTest
 {
-    private static Dictionary<string, object> Variation(string clip, int weight, float volume, float pitch)
+    private static Dictionary<string, object> Variation(string clip, int weight, float volume, float pitch, bool loop = false)
     {
-        var variation = new Dictionary<string, object> { ["VariationName"] = clip, ["WeightInstances"] = weight, ["Volume"] = volume, ["Pitch"] = pitch };
-        foreach (var flag in new[] { "LoopClip", "UseRandomPitch", "UseRandomVolume", "UseRandomDelay", "UseCustomFading" })
+        var variation = new Dictionary<string, object> { ["VariationName"] = clip, ["WeightInstances"] = weight, ["Volume"] = volume, ["Pitch"] = pitch, ["LoopClip"] = loop };
+        foreach (var flag in new[] { "UseRandomPitch", "UseRandomVolume", "UseRandomDelay", "UseCustomFading" })
             variation[flag] = false;
         foreach (var number in new[] { "RandomPitchMin", "RandomPitchMax", "RandomVolumeMin", "RandomVolumeMax", "IntroSilenceMin", "IntroSilenceMax", "FadeInTime", "FadeOutTime" })
             variation[number] = 0f;
@@ -34,7 +34,7 @@ public class AudioTests : EngineTest
     {
         var manager = Make<TKAudioManager>();
         manager.AudioConfigData = new TextAsset(BinaryJson(config));
-        manager.SFXList = new[] { Clip("hit_01"), Clip("hit_02") };
+        manager.SFXList = new[] { Clip("hit_01"), Clip("hit_02"), Clip("surf") };
         manager.MusicList = music;
         manager.InitialiseAudioManager();
         TKAudioManager.SFXMasterVolume = 1f;
@@ -44,11 +44,12 @@ public class AudioTests : EngineTest
     private void HitGroup(TKAudioVariationSequence sequence, int firstWeight = 2, int secondWeight = 2) =>
         Manager(new Dictionary<string, object>
         {
-            ["hit"] = Group(0.5f, sequence, Variation("hit_01", firstWeight, 0.8f, 1.1f), Variation("hit_02", secondWeight, 0.8f, 1.1f))
+            ["hit"] = Group(0.5f, sequence, Variation("hit_01", firstWeight, 0.8f, 1.1f), Variation("hit_02", secondWeight, 0.8f, 1.1f)),
+            ["surf"] = Group(1f, sequence, Variation("surf", 1, 1f, 1f, true))
         });
 
     [Fact]
-    public void PlaySoundPlaysAVariationOfItsGroupAtTheCombinedVolume()
+    public void PlaySoundPlaysAVariationOfItsGroupAtTheCombinedVolumeAndLoopsItWhenSetTo()
     {
         HitGroup(TKAudioVariationSequence.Random);
         TKAudioManager.SFXMasterVolume = 0.5f;
@@ -60,6 +61,11 @@ public class AudioTests : EngineTest
         Assert.StartsWith("hit_0", played.Clip.name);
         Assert.Equal(0.8f * 0.5f * 0.5f, played.Volume, 3);
         Assert.Equal(1.1f, played.Pitch, 3);
+
+        TKAudioManager.PlaySound("surf");
+        var surf = EngineHost.Played.Last().Source;
+        EngineHost.Step(100);
+        Assert.True(surf.isPlaying);
     }
 
     [Fact]
@@ -129,7 +135,7 @@ public class AudioTests : EngineTest
         TKAudioManager.TriggerPlaylistClip("CommandoA", "song2");
         EngineHost.Step(30);
         Assert.Equal("song2", sources[1].clip.name);
-        Assert.Equal(0f, sources[0].volume);
+        Assert.False(sources[0].isPlaying);
         Assert.Equal(1f, sources[1].volume);
 
         TKAudioManager.TriggerPlaylistClip("CommandoB", "song3");
@@ -139,20 +145,24 @@ public class AudioTests : EngineTest
     }
 
     [Fact]
-    public void PlaylistVolumeFollowsMuteAndMasterVolumeUntilStopped()
+    public void PlaylistVolumeFollowsMuteAndMasterVolumeThroughFadesUntilStopped()
     {
-        Manager(new Dictionary<string, object>(), Clip("song1", 60f));
+        Manager(new Dictionary<string, object>(), Clip("song1", 60f), Clip("song2", 60f));
+        TKAudioManager.PlaylistMasterVolume = 0.4f;
         TKAudioManager.TriggerPlaylistClip("CommandoA", "song1");
         var playlist = GameObject.Find("Playlist: CommandoA").GetComponent<TKAudioPlaylist>();
-        var source = playlist.GetComponent<AudioSource>();
+        var sources = playlist.GetComponents<AudioSource>();
         EngineHost.Step(30);
+        Assert.Equal(0.4f, sources[0].volume, 3);
 
         TKAudioManager.MutePlaylist("CommandoA");
-        Assert.Equal(0f, source.volume);
+        TKAudioManager.TriggerPlaylistClip("CommandoA", "song2");
+        EngineHost.Step(30);
+        Assert.Equal(0f, sources[1].volume);
         TKAudioManager.UnmutePlaylist("CommandoA");
-        Assert.Equal(1f, source.volume);
+        Assert.Equal(0.4f, sources[1].volume, 3);
         TKAudioManager.PlaylistMasterVolume = 0.5f;
-        Assert.Equal(0.5f, source.volume);
+        Assert.Equal(0.5f, sources[1].volume);
 
         TKAudioManager.StopPlaylist("CommandoA");
         Assert.False(playlist.IsPlaying);

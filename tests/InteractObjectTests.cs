@@ -33,7 +33,7 @@ public class InteractObjectTests : EngineTest
     }
 
     [Fact]
-    public void RepeatFiresForItsKeyOnlyWhileAPawnIsInside()
+    public void RepeatFiresForItsKeyOnlyWhileAnyPawnIsInside()
     {
         Lever(InteractObject.EInteractType.Repeat);
         var pawn = Pawn(5f);
@@ -45,10 +45,16 @@ public class InteractObjectTests : EngineTest
         Press();
         Press();
         Assert.Equal(2, _uses);
+        var other = Pawn(0f);
+        EngineHost.Step();
         pawn.position = new Vector3(5f, 0f, 0f);
         EngineHost.Step();
         Press();
-        Assert.Equal(2, _uses);
+        Assert.Equal(3, _uses);
+        other.position = new Vector3(5f, 0f, 0f);
+        EngineHost.Step();
+        Press();
+        Assert.Equal(3, _uses);
     }
 
     [Fact]

@@ -199,6 +199,7 @@ namespace _Toolkit.Audio
 			// Each factor scales the others, e.g. 0.8 * 0.5 * 1.0 = 0.4.
 			activeSource.volume = volume * _groupParent.MasterVolume * TKAudioManager.SFXMasterVolume; // master calc of volume - the variation's values, plus the group's master volume modifier, plus the master sfx volume preference
 			activeSource.pitch = pitch; // set the pitch
+			activeSource.loop = Loop;
 			// With no position and no tracker, the sound plays at the manager's position.
 			activeSource.transform.position = soundPosition ?? TKAudioManager.Instance.transform.position; // set the position of the audiosource
 			

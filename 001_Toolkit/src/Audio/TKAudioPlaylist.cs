@@ -40,6 +40,11 @@ namespace _Toolkit.Audio
 			get { return _activeSource.time; }
 		}
 
+		private float Volume
+		{
+			get { return _playlistVolume * TKAudioManager.PlaylistMasterVolume * (bMuted ? 0f : 1f); }
+		}
+
 		public void Setup(string playlistName)
 		{
 			_playlistName = playlistName;
@@ -83,7 +88,7 @@ namespace _Toolkit.Audio
 		{
 			if (_primarySource == null)
 				return;
-			_primarySource.volume = _playlistVolume * TKAudioManager.PlaylistMasterVolume * (bMuted ? 0f : 1f);
+			_primarySource.volume = Volume;
 			_secondarySource.volume = _primarySource.volume;
 		}
 		
@@ -144,8 +149,6 @@ namespace _Toolkit.Audio
 				_activeSource.Play();
 				// Time is set after Play so the seek applies to the clip that is now playing.
 				_activeSource.time = startTime;
-				// FadeIn and CrossFade drive volume from 0 to 1 and ignore the master volume and
-				// mute state until the next UpdateVolume.
 				StartCoroutine(FadeIn(_activeSource, .5f));
 				return;
 			}
@@ -179,10 +182,10 @@ namespace _Toolkit.Audio
 				// With duration 0.5 and a 0.02 s frame, scalar rises 0.04 per frame and the fade
 				// ends in about 25 frames.
 				scalar += Time.deltaTime/duration;
-				a.volume = scalar;
+				a.volume = scalar * Volume;
 				yield return null;
 			}
-			a.volume = 1;
+			a.volume = Volume;
 		}
 		IEnumerator CrossFade(AudioSource a, AudioSource b, float duration = 1.0f)
 		{
@@ -190,12 +193,13 @@ namespace _Toolkit.Audio
 			while (scalar < 1.0f)
 			{
 				scalar += Time.deltaTime/duration;
-				a.volume = (1-scalar);
-				b.volume = scalar;
+				a.volume = (1-scalar) * Volume;
+				b.volume = scalar * Volume;
 				yield return null;
 			}
 			a.volume = 0f;
-			b.volume = 1f;
+			a.Stop();
+			b.volume = Volume;
 		}
 	}
 

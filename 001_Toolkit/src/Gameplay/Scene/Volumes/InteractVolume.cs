@@ -7,23 +7,26 @@ namespace _Toolkit.Gameplay.Scene.Volumes
     /// </summary>
     public class InteractVolume : MonoBehaviour
     {
+        private int _pawnsInside;
+
         private void OnTriggerEnter(Collider other)
         {
             if (other.GetComponent<TKGamePawn>())
-                SetCanActivate(true);
+                CountPawns(1);
         }
 
         private void OnTriggerExit(Collider other)
         {
             if (other.GetComponent<TKGamePawn>())
-                SetCanActivate(false);
+                CountPawns(-1);
         }
 
-        private void SetCanActivate(bool canActivate)
+        private void CountPawns(int change)
         {
+            _pawnsInside += change;
             var interactObject = GetComponent<InteractObject>();
             interactObject.VolumeActivator = this;
-            interactObject.CanActivate = canActivate;
+            interactObject.CanActivate = _pawnsInside > 0;
         }
     }
 }
