@@ -6,12 +6,14 @@ using Xunit;
 public class MainMenuTests : SceneTest
 {
     [Fact]
-    public void BootReachesTheMainMenuShowingTheVersion()
+    public void BootReachesTheMainMenuShowingTheVersionWithTheMusicPlaying()
     {
         Boot();
 
         Assert.Equal("MainMenu", ActiveScene);
         Assert.Equal("version 1.0.0 [e51feaa]", Text("VersionLabel"));
+        var music = GameObject.Find("Music").GetComponent<AudioSource>();
+        Assert.True(music.isPlaying && music.volume == BirdGameAudio.current.MusicVolume);
     }
 
     [Fact]

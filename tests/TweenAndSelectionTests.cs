@@ -7,7 +7,7 @@ using Xunit;
 public class TweenAndSelectionTests : SceneTest
 {
     [Fact]
-    public void PlayGroupRunsEachActionFromItsStartWithTheElasticEaseThenCompletes()
+    public void PlayGroupRunsEachStaggeredActionFromItsStartWithTheElasticEaseThenCompletes()
     {
         var target = new GameObject("Panel").transform;
         var group = Make<TweenGroup>();
@@ -20,6 +20,11 @@ public class TweenAndSelectionTests : SceneTest
             {
                 TargetObject = target, EndValueVector = new Vector3(10f, 0f, 0f), TweenTarget = TweenGroup.ETweenTarget.LocalPosition,
                 Duration = 1f, ActionStartTime = 0.5f, OnTweenComplete = onComplete
+            },
+            new TweenGroup.TweenAction
+            {
+                TargetObject = new GameObject("Badge").transform, TweenTarget = TweenGroup.ETweenTarget.Scale,
+                Duration = 0.2f, ActionStartTime = 0.6f, OnTweenComplete = onComplete
             }
         };
         target.localPosition = new Vector3(4f, 0f, 0f);
@@ -38,7 +43,7 @@ public class TweenAndSelectionTests : SceneTest
 
         Assert.True(lowest < 0f && highest > 10f);
         Assert.InRange(target.localPosition.x, 9.9f, 10.1f);
-        Assert.Equal(1, completed);
+        Assert.Equal(2, completed);
     }
 
     [Fact]

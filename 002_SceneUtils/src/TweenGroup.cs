@@ -145,32 +145,11 @@ public class TweenGroup : MonoBehaviour
     private float GetDuration()
     {
         // An empty list gives a duration of 0, so the play loop ends at once.
-        if (TweenInstructions.Length == 0)
-            return 0;
-        
-        float total = TweenInstructions[0].ActionStartTime;
+        float total = 0;
 
         for (int i = 0; i < TweenInstructions.Length; i++)
         {
-            float itemTweenDuration = 0;
-            float surplusTweenStart = 0;
-            if (i < TweenInstructions.Length - 1)
-            {
-                itemTweenDuration = 
-                    TweenInstructions[ i+1 ].Duration 
-                    - TweenInstructions[ i ].Duration;
-                
-                surplusTweenStart = 
-                    TweenInstructions[ i + 1].ActionStartTime 
-                    - TweenInstructions[ i ].ActionStartTime;
-            }
-            else
-            {
-                itemTweenDuration = TweenInstructions[i].Duration;
-                surplusTweenStart = TweenInstructions[i].ActionStartTime;
-            }
-
-            total += itemTweenDuration + surplusTweenStart;
+            total = Mathf.Max(total, TweenInstructions[i].ActionStartTime + TweenInstructions[i].Duration);
         }
 
         return total;
@@ -195,8 +174,6 @@ public class TweenGroup : MonoBehaviour
         
         var targetDuration = GetDuration();
         int curIndex = 0;
-        // Any action whose start time has not been passed by the time the total duration runs out
-        // is never started.
         while (_tweenTimer < targetDuration) // Wait until tween completes
         {
             if (curIndex < TweenInstructions.Length)

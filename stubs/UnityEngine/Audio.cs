@@ -1,5 +1,6 @@
 // Stand-in for the game engine's audio: clips with a name and a length, and sources that "play" them
 // against the game clock. There is no audio device; what was played is recorded for the host.
+// A source plays the clip it holds when it is enabled, as the engine's default Play On Awake does.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -30,6 +31,12 @@ namespace UnityEngine
         {
             get => clip == null || clip.length <= 0f ? 0f : (Time.time - _startTime) % clip.length;
             set => _startTime = Time.time - value;
+        }
+
+        private void OnEnable()
+        {
+            if (clip != null)
+                Play();
         }
 
         public void Play()
