@@ -81,6 +81,18 @@ public class AudioTests : EngineTest
     }
 
     [Fact]
+    public void AGroupWhoseVariationsHaveNoWeightPlaysNothing()
+    {
+        foreach (var sequence in new[] { TKAudioVariationSequence.Random, TKAudioVariationSequence.TopToBottom })
+        {
+            HitGroup(sequence, 0, 0);
+            TKAudioManager.PlaySound("hit");
+        }
+
+        Assert.Empty(EngineHost.Played);
+    }
+
+    [Fact]
     public void AFollowedSoundTracksItsTransformAndStopsByTransformOrName()
     {
         HitGroup(TKAudioVariationSequence.Random);
@@ -92,6 +104,8 @@ public class AudioTests : EngineTest
         EngineHost.Step();
         Assert.Equal(3f, source.transform.position.x);
 
+        TKAudioManager.StopSoundGroupOfTransform(bird, "surf");
+        Assert.True(source.isPlaying);
         TKAudioManager.StopSoundGroupOfTransform(bird, "hit");
         Assert.False(source.isPlaying);
 
@@ -104,6 +118,15 @@ public class AudioTests : EngineTest
         source = EngineHost.Played.Last().Source;
         TKAudioManager.StopAllOfSound("hit");
         Assert.False(source.isPlaying);
+
+        var gull = new GameObject("Gull");
+        TKAudioManager.PlaySound("surf", null, gull.transform);
+        Object.Destroy(gull);
+        EngineHost.Step(2);
+        TKAudioManager.PlaySound("surf", null, bird);
+        bird.position = Vector3.zero;
+        EngineHost.Step();
+        Assert.Equal(0f, EngineHost.Played.Last().Source.transform.position.x);
     }
 
     [Fact]
@@ -171,7 +194,7 @@ public class AudioTests : EngineTest
     [Fact]
     public void PlayRandomPlaysASongOfThePlaylist()
     {
-        Manager(new Dictionary<string, object>(), Clip("song1", 60f), Clip("song2", 60f));
+        Manager(new Dictionary<string, object>(), Clip("song1", 60f), null, Clip("song2", 60f));
         var playlist = Make<TKAudioPlaylist>();
         playlist.Setup("Beach", "song1", "song2");
 

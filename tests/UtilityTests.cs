@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using _Toolkit.Gameplay;
 using _Toolkit.Utilities;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,10 @@ public class UtilityTests : EngineTest
         Assert.Single(ran);
         EngineHost.Step(2);
         Assert.Equal(new[] { "first", "second" }, ran);
+
+        TKScheduler.StartSchedule(schedule);
+        EngineHost.Step(26);
+        Assert.Equal(new[] { "first", "second", "first" }, ran);
     }
 
     [Fact]
@@ -55,6 +60,21 @@ public class UtilityTests : EngineTest
     }
 
     [Fact]
+    public void APoolOfGameObjectsCountsAndActivatesAnInactiveOneOnceFull()
+    {
+        var pool = new PoolManager<GameObject>(2, EngineHost.Prefab("Pooled"), false);
+        GC.SuppressFinalize(pool);
+
+        var first = pool.RequestObject();
+        pool.RequestObject();
+        first.SetActive(false);
+
+        Assert.True(pool.HasAvailableObjects);
+        Assert.Same(first, pool.RequestObject());
+        Assert.True(first.activeSelf);
+    }
+
+    [Fact]
     public void AFilledPoolHandsOutTheObjectsItMade()
     {
         var pool = new PoolManager<TweenController>(3, PooledPrefab());
@@ -64,6 +84,16 @@ public class UtilityTests : EngineTest
 
         Assert.Equal(3, handedOut.Distinct().Count());
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<TweenController>().Length);
+    }
+
+    [Fact]
+    public void DamageKeepsItsAmountAndTellsExplodeFromRicochet()
+    {
+        var hit = new DamageData(null, null, 5, EDamageType.Fire, EDamageBehaviour.Explode);
+
+        Assert.Equal(5, hit.Damage);
+        Assert.True(hit.ContainsBehaviour(EDamageBehaviour.Explode));
+        Assert.False(hit.ContainsBehaviour(EDamageBehaviour.Ricochet));
     }
 
     [Fact]

@@ -198,6 +198,14 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
     }
 
+    /// <summary>
+    /// Thrown when a script reads from an object that has been destroyed.
+    /// </summary>
+    public sealed class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string objectName) : base($"The object of '{objectName}' has been destroyed") { }
+    }
+
     public sealed class Coroutine
     {
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();

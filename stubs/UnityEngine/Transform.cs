@@ -46,7 +46,7 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            get => Destroyed ? throw new MissingReferenceException(name) : _parent == null ? localPosition : _parent.TransformPoint(localPosition);
             set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
 

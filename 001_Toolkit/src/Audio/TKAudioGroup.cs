@@ -125,7 +125,7 @@ namespace _Toolkit.Audio
 						{
 							toPlay = _variations[i];
 						}
-						else
+						else if(i + 1 < _variations.Count)
 						{
 							cumulativeWeighting += _variations[i + 1].WeightInstances;
 						}

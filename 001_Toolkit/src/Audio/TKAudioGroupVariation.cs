@@ -132,10 +132,9 @@ namespace _Toolkit.Audio
 					// loops.
 					_audioSources.Add(_audioSources.Count, newVarSource);
 					activeSource = newVarSource;
-				}else{ // this is an optional system feature - if the user attempts to play a sound from the variation group when we have already reached the maximum allowable concurrent instances, then simply steal a sound at random from the group and play it over the top.
+				}else if(_audioSources.Count > 0){ // this is an optional system feature - if the user attempts to play a sound from the variation group when we have already reached the maximum allowable concurrent instances, then simply steal a sound at random from the group and play it over the top.
 					// Range with int arguments excludes the maximum, so this picks from
-					// 0..Count-1. Only reached when the pool is non-empty here, because
-					// WeightInstances is at least one.
+					// 0..Count-1.
 					activeSource = _audioSources[UnityEngine.Random.Range(0, _audioSources.Count)]; // grab a random source to play over the top
 				}
 			}
@@ -220,11 +219,12 @@ namespace _Toolkit.Audio
 				foreach(DictionaryEntry kvp in _transformTrackers){
 					AudioSource varSource = (AudioSource)kvp.Key;
 					Transform varTransform = (Transform)kvp.Value;
-					if(varSource.isPlaying){
+					if(varSource.isPlaying && varTransform != null){
 						varSource.transform.position = varTransform.position;
 					}else{
-						// Keys are gathered first and removed after the loop, because changing a
-						// Hashtable while enumerating it throws.
+						// A stopped source or a destroyed tracker ends the tracking. Keys are gathered
+						// first and removed after the loop, because changing a Hashtable while
+						// enumerating it throws.
 						_removalList.Add(kvp.Key);	
 					}
 				}

@@ -117,6 +117,8 @@ namespace _Toolkit.Audio
 			// Add music to dictionary also
 			for (int i = 0; i < MusicList.Length; i++)
 			{
+				if (MusicList[i] == null)
+					continue;
 				// Music clips share the key space with SFX, so a music clip named like an SFX clip
 				// throws here.
 				_clipLibrary.Add(MusicList[i].name, MusicList[i]);
@@ -209,9 +211,10 @@ namespace _Toolkit.Audio
 			if (_transformGroups.ContainsKey(targetTransform))
 			{
 				List<TKAudioGroup> remover = _transformGroups[targetTransform];
-				// Throws if no group with that name is attached to the transform, because element
-				// 0 is taken without a check.
-				TKAudioGroup x = (from p in remover where p.GroupName == soundName select p).ToList<TKAudioGroup>()[0];
+				// Nothing is stopped if no group with that name is attached to the transform.
+				TKAudioGroup x = (from p in remover where p.GroupName == soundName select p).FirstOrDefault();
+				if (x == null)
+					return;
 				x.StopPlaying(targetTransform);
 				_transformGroups[targetTransform].Remove(x);
 			}
@@ -280,14 +283,13 @@ namespace _Toolkit.Audio
 
 				audioGroup.Play(playPosition, followTransform);
 
-				// The same group is added again on each play, so a transform's list can hold
-				// duplicates.
 				if (followTransform != null)
 				{
 					// Cache, add to lookup for easy control/stopping
 					if (_transformGroups.ContainsKey(followTransform))
 					{
-						_transformGroups[followTransform].Add(audioGroup);
+						if (!_transformGroups[followTransform].Contains(audioGroup))
+							_transformGroups[followTransform].Add(audioGroup);
 					}
 					else
 					{

@@ -17,6 +17,11 @@ namespace _Toolkit.Gameplay
         /// </summary>
         public float Timestamp => _timestamp;
 
+        /// <summary>
+        /// Gets how much the target should take as damage.
+        /// </summary>
+        public int Damage => _damage;
+
         /// The entity that is making this damage event. (ie, the player, or an enemy entity)
         private TKGamePawn _instigator;
 
@@ -25,6 +30,9 @@ namespace _Toolkit.Gameplay
 
         /// The timestamp of when this damage event took place.
         private float _timestamp;
+
+        /// How much the target should take as damage.
+        private int _damage;
 
         /// What type of damage is this? Scratch, stab, bash, fire, cold etc.
         private EDamageType _damageType;
@@ -48,6 +56,7 @@ namespace _Toolkit.Gameplay
             _instigator = instigator;
             _target = target;
             _timestamp = Time.time;
+            _damage = damage;
             _damageType = damageType;
             _damageBehaviour = behaviour;
         }

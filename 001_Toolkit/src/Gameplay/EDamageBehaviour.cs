@@ -16,10 +16,7 @@ namespace _Toolkit.Gameplay
         Poison = 1 << 4,
 
         Freeze = 1 << 8,
-        /// <summary>
-        /// Has the same bit value as Explode, so the two cannot be told apart.
-        /// </summary>
-        Ricochet = 1 << 0,
+        Ricochet = 1 << 12,
 
         Shock = 1 << 16
     }

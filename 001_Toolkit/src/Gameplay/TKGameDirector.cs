@@ -28,7 +28,7 @@ namespace _Toolkit.Gameplay
         public static float TimeDilation
         {
             get; set;
-        }
+        } = 1f;
 
         public static float deltaTime
         {

@@ -153,7 +153,8 @@ namespace _Toolkit.Utilities
                     return _maxPoolSize - _currentPoolSize;
                 }
 
-                return _objectPool.Count(x => x is MonoBehaviour && !((x as MonoBehaviour).gameObject.activeInHierarchy));
+                return _objectPool.Count(x => (x is MonoBehaviour && !((x as MonoBehaviour).gameObject.activeInHierarchy))
+                    || (x is GameObject && !(x as GameObject).activeInHierarchy));
             }
         }
 
@@ -196,6 +197,8 @@ namespace _Toolkit.Utilities
                         _currentPoolIndex %= _maxPoolSize;
 
                         returnedObject = _objectPool[_currentPoolIndex];
+                        if (returnedObject == null)
+                            returnedObject = _objectPool[_currentPoolIndex] = (T)Object.Instantiate(_poolPrefab);
                     }
                 }
                 else if (_poolPrefab is GameObject)
@@ -230,7 +233,7 @@ namespace _Toolkit.Utilities
 
             if (_bActivateOnRequest)
             {
-                monoReturnedObject?.gameObject.SetActive(true);
+                (monoReturnedObject != null ? monoReturnedObject.gameObject : returnedObject as GameObject)?.SetActive(true);
             }
 
             // Return the object at the chosen pool pointer

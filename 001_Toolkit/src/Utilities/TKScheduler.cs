@@ -80,6 +80,9 @@ namespace _Toolkit.Utilities
                 sched.ActionList[i]();
                 sched.IndexPointer++;
             }
+
+            sched.IndexPointer = 0;
+            _activeSchedules.Remove(sched);
         }
     }
 }
