@@ -77,6 +77,22 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void FeedingWithoutItsEffectsStillBanksTheCarriedScore()
+    {
+        StartLevel();
+        var nest = Object.FindObjectOfType<Feed>();
+        EngineHost.Set(nest, "_feedGfx", null);
+        EngineHost.Set(nest, "_finalFeedGfx", null);
+        CollectLowShell();
+
+        Player.transform.position = new Vector3(0f, 0f, -7f);
+        EngineHost.Step(2);
+
+        Assert.Equal(10, nest._playerScore);
+        Assert.Empty(Cheeks.foodObj);
+    }
+
+    [Fact]
     public void TheBirdRunsOnTheMoveAxesOnlyWhileTheLevelRuns()
     {
         StartLevel();
@@ -127,6 +143,21 @@ public class LevelTests : SceneTest
         EngineHost.Step(300);
         Assert.False(obstacle);
         Assert.NotEmpty(Object.FindObjectsOfType<Obstacle>());
+    }
+
+    [Fact]
+    public void AWaveFillsEveryFreePointItRollsFor()
+    {
+        StartLevel(2);
+        var spawner = Object.FindObjectOfType<SpawningMolluscs>();
+        var level = spawner.GetCurrentLevelData();
+        level.MolluscsPerWave.LowValueMolluscs = new SpawningMolluscs.LevelData.MinMaxRange { Minimum = 4, Maximum = 4 };
+        level.Obstacles.ObstaclesPerWave = new SpawningMolluscs.LevelData.MinMaxRange { Minimum = 20, Maximum = 20 };
+
+        spawner.TriggerMolluscSpawn();
+
+        Assert.Equal(4, Object.FindObjectsOfType<InteractableObject>().Count(s => s.ScoreValueGroup == EScoreGroup.Low));
+        Assert.Equal(8, spawner.TriggerObstacleSpawn(Object.FindObjectOfType<OceanWave>()).Count);
     }
 
     [Fact]

@@ -77,7 +77,7 @@ public class MainMenuTests : SceneTest
         fresh.LoadSettings();
         Assert.Equal(0.3f, fresh.ActiveSettings.SFXVolume);
         Assert.True(fresh.ActiveSettings.WindowedMode);
-        Assert.Equal(1920, fresh.ActiveSettings.SelectedResolution.width);
+        Assert.Equal(2560, fresh.ActiveSettings.SelectedResolution.width);
     }
 
     [Fact]
@@ -90,9 +90,8 @@ public class MainMenuTests : SceneTest
         EventSystem.current.SetSelectedGameObject(GameObject.Find("Resolution"));
 
         Press("UIHorizontal");
-        Assert.Equal("1920x1080", Text("ResolutionLabel"));
-        EngineHost.PressNegative("UIHorizontal");
-        EngineHost.Step();
+        Assert.Equal("2560x1440", Text("ResolutionLabel"));
+        Press("UIHorizontal");
         Assert.Equal("1280x720", Text("ResolutionLabel"));
         EngineHost.PressNegative("UIHorizontal");
         EngineHost.Step();

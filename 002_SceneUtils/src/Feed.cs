@@ -105,8 +105,10 @@ public class Feed : MonoBehaviour
         // The old effect is destroyed only if the new one spawned, so a failed spawn still leaves
         // the current effect in place.
         var system = nextSystem.TrySpawn(transform);
+        if (!system)
+            return;
         
-        if (system && _activeGfx)
+        if (_activeGfx)
             Destroy(_activeGfx.gameObject);
 
         _activeGfx = system;
@@ -184,9 +186,12 @@ public class Feed : MonoBehaviour
         StartCoroutine(CoChainAudio(totalScore / 10));
 
         var submitGfxSource = _finalFeedGfx.TrySpawn(transform);
-        var submitGfx = submitGfxSource.transform;
-        submitGfx.localPosition = new Vector3(0, 2.5f, 0);
-        submitGfx.localScale = Vector3.one * _heartScale;
+        if (submitGfxSource)
+        {
+            var submitGfx = submitGfxSource.transform;
+            submitGfx.localPosition = new Vector3(0, 2.5f, 0);
+            submitGfx.localScale = Vector3.one * _heartScale;
+        }
         food.ClearFood(false);
 
         _gameCanvas.SetCurrentScore(_playerScore);

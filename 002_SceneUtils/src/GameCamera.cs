@@ -161,9 +161,9 @@ public class GameCamera : MonoBehaviour
 
 	private void LerpPositionAndRotation()
 	{
-		// The Slerp factor scales with frame time and speed; at 60 fps and speed 3 the camera
+		// The Lerp factor scales with frame time and speed; at 60 fps and speed 3 the camera
 		// covers about 5% of the gap each frame.
-		_myTransform.position = Vector3.Slerp(_myTransform.position, _targetPosition, Time.deltaTime * _activeCameraConfig.CameraSpeed);
+		_myTransform.position = Vector3.Lerp(_myTransform.position, _targetPosition, Time.deltaTime * _activeCameraConfig.CameraSpeed);
 
 		// Clamping runs before the shake offset, so the shake may push the camera briefly outside
 		// the bounds.
@@ -186,7 +186,7 @@ public class GameCamera : MonoBehaviour
 			// assigned.
 			Vector3 transformPosition = _trackingTarget.position;
 
-			_lookatTransform = Vector3.Slerp(_lookatTransform, transformPosition, Time.deltaTime * _activeCameraConfig.CameraRotationSpeed);
+			_lookatTransform = Vector3.Lerp(_lookatTransform, transformPosition, Time.deltaTime * _activeCameraConfig.CameraRotationSpeed);
 			_myTransform.LookAt(_lookatTransform);
 		}
 	}

@@ -88,6 +88,7 @@ public class GameSettings : MonoBehaviour
         // Refresh rate is not stored, so a fixed value fills it.
         storedResolution.refreshRate = 60;
         _activeSettings.SelectedResolution = storedResolution;
+        _currentResolutionIndex = Mathf.Max(0, System.Array.FindIndex(Screen.resolutions, r => r.width == storedResolution.width && r.height == storedResolution.height));
 
         _activeSettings.WindowedMode = PlayerPrefs.GetInt(KEY_WINDOWED, 0) == 1;
 

@@ -93,6 +93,11 @@ public class GameSettingsUI : MonoBehaviour
     public void RevertSettings()
     {
         GameCore.Settings.RevertSettings();
+        GameSettings.SettingsConfig activeSettings = GameCore.Settings.ActiveSettings;
+        _sfxSlider.value = activeSettings.SFXVolume;
+        _musicSlider.value = activeSettings.MusicVolume;
+        _windowedToggle.isOn = activeSettings.WindowedMode;
+        _resolutionLabel.text = string.Format("{0}x{1}", activeSettings.SelectedResolution.width, activeSettings.SelectedResolution.height);
     }
 
     public void ExitMenu()

@@ -175,9 +175,9 @@ public class SpawningMolluscs : MonoBehaviour
     {
         // Adding to a group with no matching prefab would throw, so all three groups are created
         // first.
-        _spawnGroups.Add(EScoreGroup.Low, new List<InteractableObject>());
-        _spawnGroups.Add(EScoreGroup.Medium, new List<InteractableObject>());
-        _spawnGroups.Add(EScoreGroup.High, new List<InteractableObject>());
+        _spawnGroups[EScoreGroup.Low] = new List<InteractableObject>();
+        _spawnGroups[EScoreGroup.Medium] = new List<InteractableObject>();
+        _spawnGroups[EScoreGroup.High] = new List<InteractableObject>();
 
         foreach (var mollusc in molluscPrefabs)
         {
@@ -204,7 +204,7 @@ public class SpawningMolluscs : MonoBehaviour
             return;
 
         // The count is capped by free points, so a busy zone spawns fewer than rolled.
-        for (var i = 0; i < objects && i < availableChildren.Count; ++i)
+        for (var i = 0; i < objects && availableChildren.Count > 0; ++i)
         {
             randomInt = availableChildren[Random.Range(0, availableChildren.Count)];
 
@@ -263,7 +263,7 @@ public class SpawningMolluscs : MonoBehaviour
             freeChildren.Add(i);
         }
 
-        for (var i = 0; i < obstaclesToSpawnInGroup && i < freeChildren.Count; ++i)
+        for (var i = 0; i < obstaclesToSpawnInGroup && freeChildren.Count > 0; ++i)
         {
             var obstacle = Instantiate(_obstaclePrefabs[Random.Range(0, _obstaclePrefabs.Count)]);
             var rndChild = freeChildren[Random.Range(0, freeChildren.Count)];

@@ -201,8 +201,7 @@ public class TweenGroup : MonoBehaviour
     {
         float timer = 0;
 
-        // A Duration of 0 skips the loop, so OnTweenComplete fires without the tween being
-        // applied.
+        // A Duration of 0 skips the loop, so the target goes straight to its end value.
         while (timer < action.Duration)
         {
             action.ApplyTween(timer / action.Duration);
@@ -211,6 +210,7 @@ public class TweenGroup : MonoBehaviour
             yield return null;
         }
 
+        action.ApplyTween(1f);
         action.OnTweenComplete?.Invoke();
     }
 

@@ -43,23 +43,7 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float lengthA = a.magnitude, lengthB = b.magnitude;
-            if (lengthA < 1e-5f || lengthB < 1e-5f)
-                return LerpUnclamped(a, b, t);
-            var directionA = a / lengthA;
-            var directionB = b / lengthB;
-            var cosine = Mathf.Clamp(Dot(directionA, directionB), -1f, 1f);
-            var across = directionB - directionA * cosine;
-            if (across.sqrMagnitude < 1e-10f)
-                return LerpUnclamped(a, b, t);
-            var angle = (float)Math.Acos(cosine) * t;
-            var direction = directionA * (float)Math.Cos(angle) + across.normalized * (float)Math.Sin(angle);
-            return direction * (lengthA + (lengthB - lengthA) * t);
-        }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
@@ -141,6 +125,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Max(float a, float b) => Math.Max(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
