@@ -212,7 +212,7 @@ namespace _Toolkit.Audio
 		// Updates any sound sources that are tracking to transforms
 		IEnumerator UpdateTrackers () {
 			_bTrackingActive = true;
-			List<object> _removalList = new List<object>();
+			List<object> removalList = new List<object>();
 			// Nothing in this file clears the flag, so the loop runs once per frame for the life
 			// of the object.
 			while(_bTrackingActive){
@@ -225,15 +225,15 @@ namespace _Toolkit.Audio
 						// A stopped source or a destroyed tracker ends the tracking. Keys are gathered
 						// first and removed after the loop, because changing a Hashtable while
 						// enumerating it throws.
-						_removalList.Add(kvp.Key);	
+						removalList.Add(kvp.Key);	
 					}
 				}
 
-				if(_removalList.Count > 0){
-					for(int i=0; i<_removalList.Count; i++){
-						_transformTrackers.Remove(_removalList[i]);
+				if(removalList.Count > 0){
+					for(int i=0; i<removalList.Count; i++){
+						_transformTrackers.Remove(removalList[i]);
 					}
-					_removalList.Clear();
+					removalList.Clear();
 				}
 				
 				yield return null;

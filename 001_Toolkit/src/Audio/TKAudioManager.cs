@@ -210,13 +210,13 @@ namespace _Toolkit.Audio
 		{
 			if (_transformGroups.ContainsKey(targetTransform))
 			{
-				List<TKAudioGroup> remover = _transformGroups[targetTransform];
+				List<TKAudioGroup> groups = _transformGroups[targetTransform];
 				// Nothing is stopped if no group with that name is attached to the transform.
-				TKAudioGroup x = (from p in remover where p.GroupName == soundName select p).FirstOrDefault();
-				if (x == null)
+				TKAudioGroup group = (from p in groups where p.GroupName == soundName select p).FirstOrDefault();
+				if (group == null)
 					return;
-				x.StopPlaying(targetTransform);
-				_transformGroups[targetTransform].Remove(x);
+				group.StopPlaying(targetTransform);
+				_transformGroups[targetTransform].Remove(group);
 			}
 		}
 
@@ -324,10 +324,10 @@ namespace _Toolkit.Audio
 		/// </summary>
 		public static TKPlaySoundResult PlaySound3DAtTransform(string soundName, Transform transform)
 		{
-			var t = new TKPlaySoundResult();
-			t.SoundPlayed = _groupNames.Contains(soundName.Trim());
+			var result = new TKPlaySoundResult();
+			result.SoundPlayed = _groupNames.Contains(soundName.Trim());
 			PlaySound(soundName, transform.position, null);
-			return t;
+			return result;
 		}
 
 		/// <summary>

@@ -173,8 +173,7 @@ namespace _Toolkit.Audio
 			}			
 		}
 		
-		// Fades in a
-		IEnumerator FadeIn(AudioSource a, float duration = 1)
+		IEnumerator FadeIn(AudioSource source, float duration = 1)
 		{
 			float scalar = 0.0f;
 			while (scalar < 1.0f)
@@ -182,24 +181,24 @@ namespace _Toolkit.Audio
 				// With duration 0.5 and a 0.02 s frame, scalar rises 0.04 per frame and the fade
 				// ends in about 25 frames.
 				scalar += Time.deltaTime/duration;
-				a.volume = scalar * Volume;
+				source.volume = scalar * Volume;
 				yield return null;
 			}
-			a.volume = Volume;
+			source.volume = Volume;
 		}
-		IEnumerator CrossFade(AudioSource a, AudioSource b, float duration = 1.0f)
+		IEnumerator CrossFade(AudioSource fadingOut, AudioSource fadingIn, float duration = 1.0f)
 		{
 			float scalar = 0.0f;
 			while (scalar < 1.0f)
 			{
 				scalar += Time.deltaTime/duration;
-				a.volume = (1-scalar) * Volume;
-				b.volume = scalar * Volume;
+				fadingOut.volume = (1-scalar) * Volume;
+				fadingIn.volume = scalar * Volume;
 				yield return null;
 			}
-			a.volume = 0f;
-			a.Stop();
-			b.volume = Volume;
+			fadingOut.volume = 0f;
+			fadingOut.Stop();
+			fadingIn.volume = Volume;
 		}
 	}
 

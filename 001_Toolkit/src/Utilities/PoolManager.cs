@@ -92,9 +92,9 @@ namespace _Toolkit.Utilities
                     _objectPool.Add(objectReturned);
                     _currentPoolSize++;
 
-                    var gameObjectReturned = objectReturned as MonoBehaviour;
-                    if (gameObjectReturned != null)
-                        gameObjectReturned.transform.parent = _parentObject;
+                    var behaviourReturned = objectReturned as MonoBehaviour;
+                    if (behaviourReturned != null)
+                        behaviourReturned.transform.parent = _parentObject;
 
                 }
             }
@@ -161,7 +161,7 @@ namespace _Toolkit.Utilities
         /// <summary>
         /// Gets the percentage that the pool has been created
         /// </summary>
-        public float PoolUtilisation => (float) _currentPoolSize / (float) _maxPoolSize;
+        public float PoolUtilisation => (float) _currentPoolSize / _maxPoolSize;
 
         /// <summary>
         /// Returns the next available object from the object pool
@@ -173,18 +173,17 @@ namespace _Toolkit.Utilities
             if (_currentPoolSize < _maxPoolSize)
             {
                 
-                returnedObject = (T)Object.Instantiate(_poolPrefab);
+                returnedObject = Object.Instantiate(_poolPrefab);
                 
                 _objectPool.Add(returnedObject);
                 _currentPoolSize++;
             }
             else
             {
-                returnedObject = default(T);
                 returnedObject = _objectPool[_currentPoolIndex];
                 if (returnedObject == null)
                 {
-                    _objectPool[_currentPoolIndex] = (T)Object.Instantiate(_poolPrefab);
+                    _objectPool[_currentPoolIndex] = Object.Instantiate(_poolPrefab);
                     returnedObject = _objectPool[_currentPoolIndex];
                 }
 
@@ -198,7 +197,7 @@ namespace _Toolkit.Utilities
 
                         returnedObject = _objectPool[_currentPoolIndex];
                         if (returnedObject == null)
-                            returnedObject = _objectPool[_currentPoolIndex] = (T)Object.Instantiate(_poolPrefab);
+                            returnedObject = _objectPool[_currentPoolIndex] = Object.Instantiate(_poolPrefab);
                     }
                 }
                 else if (_poolPrefab is GameObject)
