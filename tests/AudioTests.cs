@@ -14,7 +14,8 @@ public class AudioTests : EngineTest
             variation[flag] = false;
         foreach (var number in new[] { "RandomPitchMin", "RandomPitchMax", "RandomVolumeMin", "RandomVolumeMax", "IntroSilenceMin", "IntroSilenceMax", "FadeInTime", "FadeOutTime" })
             variation[number] = 0f;
-        variation["PitchAddMode"] = variation["RandomVolumeMode"] = 0;
+        variation["PitchAddMode"] = (int)TKPitchAddMode.AddToClipPitch;
+        variation["RandomVolumeMode"] = (int)TKRandomVolumeMode.AddToClipVolume;
         return variation;
     }
 
@@ -23,7 +24,7 @@ public class AudioTests : EngineTest
         var group = new Dictionary<string, object>
         {
             ["MasterVolume"] = masterVolume, ["VariationSequence"] = (int)sequence, ["RetriggerPercentage"] = 0f,
-            ["LimitPolyphany"] = false, ["ReplayLimitMode"] = 0, ["VariationMode"] = 0
+            ["LimitPolyphany"] = false, ["ReplayLimitMode"] = 0, ["VariationMode"] = (int)TKAudioVariationMode.Sequential
         };
         for (var i = 0; i < variations.Length; i++)
             group["Var_" + i] = variations[i];
@@ -210,8 +211,8 @@ public class AudioTests : EngineTest
         var sample = Make<TKAudioEditorSample>();
         var settings = JSONNode.LoadFromBase64(BinaryJson(new Dictionary<string, object>
         {
-            ["PitchMode"] = 0, ["Pitch"] = 1.2f, ["RandomPitchMin"] = 0f, ["RandomPitchMax"] = 0f,
-            ["VolumeMode"] = 1, ["RandomVolumeMin"] = 0.3f, ["RandomVolumeMax"] = 0.3f
+            ["PitchMode"] = (int)TKPitchAddMode.AddToClipPitch, ["Pitch"] = 1.2f, ["RandomPitchMin"] = 0f, ["RandomPitchMax"] = 0f,
+            ["VolumeMode"] = (int)TKRandomVolumeMode.OverrideBaseVolume, ["RandomVolumeMin"] = 0.3f, ["RandomVolumeMax"] = 0.3f
         })).AsObject;
 
         sample.PlaySample(Clip("preview", 0.5f), settings);

@@ -78,10 +78,10 @@ public class BirdLeaderboard : MonoBehaviour
         var fs = File.Create(path);
 
         StreamWriter writetext = new StreamWriter(fs);
-        foreach (var y in _currentLeaderboard)
+        foreach (var entry in _currentLeaderboard)
         {
             // The field order must match what LoadFromStorage parses: score, level, name.
-            writetext.WriteLine($"{y.MaxScore},{y.MaxLevel},{y.Username}");
+            writetext.WriteLine($"{entry.MaxScore},{entry.MaxLevel},{entry.Username}");
         }
         writetext.Close();
     }

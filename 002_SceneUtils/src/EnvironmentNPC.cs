@@ -10,7 +10,7 @@ public class EnvironmentNPC : GamePawn
 	private ParticleSystem _disappearGfx;
 
 	private bool bDoneIntro;
-	private ParticleSystem gf;
+	private ParticleSystem _spawnedAppearGfx;
 
 	[Range(1,3)]
 	public int ScoringGroup;
@@ -36,11 +36,11 @@ public class EnvironmentNPC : GamePawn
 		bDoneIntro = true;
 		yield return new WaitForSeconds(Random.Range(0.1f, 2.6f));
 
-		gf = _appearGfx.TrySpawn(pos);
+		_spawnedAppearGfx = _appearGfx.TrySpawn(pos);
 		_animator.speed = 1;
 
 		// The spawned effect is shown at double size.
-		gf.transform.localScale = Vector3.one * 2;
+		_spawnedAppearGfx.transform.localScale = Vector3.one * 2;
 
 		// The spawned effect is removed two seconds after it appears.
 		Invoke("StopIntro", 2);
@@ -60,8 +60,8 @@ public class EnvironmentNPC : GamePawn
 
 	public void StopIntro()
 	{
-		if (gf)
-			Destroy(gf.gameObject);
+		if (_spawnedAppearGfx)
+			Destroy(_spawnedAppearGfx.gameObject);
 	}
 
 	/// <summary>

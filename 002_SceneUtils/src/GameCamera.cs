@@ -184,9 +184,7 @@ public class GameCamera : MonoBehaviour
 		{
 			// This reads the target directly, so a config that rotates needs a tracking target
 			// assigned.
-			Vector3 transformPosition = _trackingTarget.position;
-
-			_lookatTransform = Vector3.Lerp(_lookatTransform, transformPosition, Time.deltaTime * _activeCameraConfig.CameraRotationSpeed);
+			_lookatTransform = Vector3.Lerp(_lookatTransform, _trackingTarget.position, Time.deltaTime * _activeCameraConfig.CameraRotationSpeed);
 			_myTransform.LookAt(_lookatTransform);
 		}
 	}

@@ -74,8 +74,7 @@ public static class Extensions
         else
         {
             // Unparented, placed at a world position with no rotation.
-            var spawnedParticle = Object.Instantiate(p, position, Quaternion.identity);
-            return spawnedParticle;
+            return Object.Instantiate(p, position, Quaternion.identity);
         }
     }
  

@@ -43,7 +43,7 @@ public class MenuController : MonoBehaviour {
 
   public void EndIntro()
   {
-    StartCoroutine( Jimmy() );
+    StartCoroutine( CoSelectMenuButton() );
   }
 
 
@@ -70,7 +70,7 @@ public class MenuController : MonoBehaviour {
     ShowLogo();
   }
 
-  IEnumerator Jimmy()
+  IEnumerator CoSelectMenuButton()
   {
     // The sequence runs only while eventSystem is unassigned. Once it is set, later EndIntro calls
     // do nothing.

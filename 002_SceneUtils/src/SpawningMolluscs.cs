@@ -112,7 +112,7 @@ public class SpawningMolluscs : MonoBehaviour
 
     #endregion Obstacles
 
-    private int randomInt;
+    private int _spawnChildIndex;
     private LevelData _currentLevelData;
     private bool _bSetupObstacles;
 
@@ -147,16 +147,16 @@ public class SpawningMolluscs : MonoBehaviour
     {
         // Each call counts down the block on used spawn points; a point blocked at 3 is free again
         // three calls later.
-        var removeRoutineList = new List<Transform>();
+        var freedLocations = new List<Transform>();
         // Iterates a copy because the counts are changed while looping.
         foreach (var kv in new Dictionary<Transform, int>(_blockedSpawnLocations))
         {
             _blockedSpawnLocations[kv.Key]--;
             if (_blockedSpawnLocations[kv.Key] == 0)
-                removeRoutineList.Add(kv.Key);
+                freedLocations.Add(kv.Key);
         }
 
-        foreach (var key in removeRoutineList)
+        foreach (var key in freedLocations)
         {
             _blockedSpawnLocations.Remove(key);
         }
@@ -198,25 +198,25 @@ public class SpawningMolluscs : MonoBehaviour
         }
 
         // Score groups without prefabs spawn nothing.
-        var scoreGroupEntryCount = _spawnGroups[scoreGroup];
+        var scoreGroupPrefabs = _spawnGroups[scoreGroup];
 
-        if (scoreGroupEntryCount.Count == 0)
+        if (scoreGroupPrefabs.Count == 0)
             return;
 
         // The count is capped by free points, so a busy zone spawns fewer than rolled.
         for (var i = 0; i < objects && availableChildren.Count > 0; ++i)
         {
-            randomInt = availableChildren[Random.Range(0, availableChildren.Count)];
+            _spawnChildIndex = availableChildren[Random.Range(0, availableChildren.Count)];
 
             // Instantiate the object choosing randomly from the score group list this transform is associated with.
-            var newObj = Instantiate(scoreGroupEntryCount[Random.Range(0, scoreGroupEntryCount.Count)]);
-            newObj.transform.position = targetRoot.GetChild(randomInt).position;
+            var newObj = Instantiate(scoreGroupPrefabs[Random.Range(0, scoreGroupPrefabs.Count)]);
+            newObj.transform.position = targetRoot.GetChild(_spawnChildIndex).position;
             newObj.spawned(this);
             newObj.NPC.Appear(newObj.transform.position);
             // The point is blocked for the next spawn calls and removed from this call's free
             // list, so no point holds two shellfish.
-            _blockedSpawnLocations.Add(targetRoot.GetChild(randomInt), 3);
-            availableChildren.Remove(randomInt);
+            _blockedSpawnLocations.Add(targetRoot.GetChild(_spawnChildIndex), 3);
+            availableChildren.Remove(_spawnChildIndex);
         }
     }
 

@@ -21,7 +21,7 @@ namespace _Toolkit.Audio
 			// Process settings
 
 			// Pitch
-			if(settings["PitchMode"].AsInt == 0)
+			if(settings["PitchMode"].AsInt == (int)TKPitchAddMode.AddToClipPitch)
 			{
 				source.pitch = settings["Pitch"].AsFloat + UnityEngine.Random.Range(settings["RandomPitchMin"].AsFloat, settings["RandomPitchMax"].AsFloat);
 			} else
@@ -30,7 +30,7 @@ namespace _Toolkit.Audio
 			}
 
 			// Volume
-			if(settings["VolumeMode"].AsInt == 0)
+			if(settings["VolumeMode"].AsInt == (int)TKRandomVolumeMode.AddToClipVolume)
 			{
 				source.volume = settings["Volume"].AsFloat + UnityEngine.Random.Range(settings["RandomVolumeMin"].AsFloat, settings["RandomVolumeMax"].AsFloat);
 			} else
