@@ -84,11 +84,7 @@ namespace UnityEngine
             var gameObject = component.gameObject;
             if (component.Destroyed || !gameObject.IsLive || !gameObject.activeInHierarchy)
             {
-                if (component.EnabledState)
-                {
-                    component.EnabledState = false;
-                    Call(component, "OnDisable");
-                }
+                Disable(component);
                 StopRoutines(component);
                 return;
             }
@@ -113,11 +109,16 @@ namespace UnityEngine
                 component.OnActivate();
                 Call(component, "OnEnable");
             }
-            else if (!enabled && component.EnabledState)
-            {
-                component.EnabledState = false;
-                Call(component, "OnDisable");
-            }
+            else if (!enabled)
+                Disable(component);
+        }
+
+        private static void Disable(Component component)
+        {
+            if (!component.EnabledState)
+                return;
+            component.EnabledState = false;
+            Call(component, "OnDisable");
         }
 
         internal static void Step()
@@ -314,11 +315,7 @@ namespace UnityEngine
 
         private static void DestroyComponent(Component component)
         {
-            if (component.EnabledState)
-            {
-                component.EnabledState = false;
-                Call(component, "OnDisable");
-            }
+            Disable(component);
             if (component.Awoken)
                 Call(component, "OnDestroy");
             StopRoutines(component);
